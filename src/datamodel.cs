@@ -20,7 +20,7 @@ public enum MenuObjType
 
 public enum TriggerType
 {
-    KillMe,
+    Death,
 }
 
 public enum AvatarM

@@ -1,0 +1,219 @@
+// Stand-in for the Unity engine (not Unity's code): legacy animation, audio, particles, renderers,
+// materials and textures. Nothing is drawn or heard; clips run by time and what played is recorded.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum QueueMode { CompleteOthers, PlayNow }
+	public enum PlayMode { StopSameLayer, StopAll }
+
+	public class AnimationClip : Object
+	{
+		public float length = 1;
+		public WrapMode wrapMode;
+	}
+
+	public class AnimationState
+	{
+		public string name;
+		public AnimationClip clip;
+		public float time, speed = 1, weight = 1;
+		public int layer;
+		public bool enabled;
+		public WrapMode wrapMode;
+		internal readonly HashSet<Transform> mixing = new HashSet<Transform>();
+		public float length { get { return clip ? clip.length : 0; } }
+		public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
+		public void AddMixingTransform(Transform mix) { mixing.Add(mix); }
+		public void AddMixingTransform(Transform mix, bool recursive) { mixing.Add(mix); }
+		public void RemoveMixingTransform(Transform mix) { mixing.Remove(mix); }
+	}
+
+	public class Animation : Behaviour, IEnumerable<AnimationState>
+	{
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+		public WrapMode wrapMode;
+		internal readonly List<AnimationState> states = new List<AnimationState>();
+		readonly List<string> queued = new List<string>();
+
+		public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
+		public IEnumerator<AnimationState> GetEnumerator() { return states.ToList().GetEnumerator(); }
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
+
+		public void AddClip(AnimationClip c, string name)
+		{
+			RemoveClip(name);
+			states.Add(new AnimationState { name = name, clip = c, wrapMode = c.wrapMode });
+		}
+		public void RemoveClip(string name) { states.RemoveAll(s => s.name == name); }
+		public int GetClipCount() { return states.Count; }
+
+		public bool Play() { return clip ? Play(clip.name) : states.Count > 0 && Play(states[0].name); }
+		public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
+		public bool Play(string name, PlayMode mode)
+		{
+			AnimationState s = this[name];
+			if (s == null) { Debug.Log("The animation state " + name + " could not be played because it couldn't be found!"); return false; }
+			foreach (AnimationState o in states) if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer) && o.enabled) StopState(o);
+			queued.Remove(name);
+			s.enabled = true;
+			return true;
+		}
+		public void CrossFade(string name) { Play(name); }
+		public void CrossFade(string name, float fadeLength) { Play(name); }
+		public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name, mode); }
+		public AnimationState CrossFadeQueued(string name) { return CrossFadeQueued(name, 0.3f, QueueMode.CompleteOthers); }
+		public AnimationState CrossFadeQueued(string name, float fadeLength) { return CrossFadeQueued(name, fadeLength, QueueMode.CompleteOthers); }
+		public AnimationState CrossFadeQueued(string name, float fadeLength, QueueMode mode)
+		{
+			AnimationState s = this[name];
+			if (s == null) return null;
+			if (mode == QueueMode.PlayNow || !isPlaying) Play(name); else queued.Add(name);
+			return s;
+		}
+		public AnimationState PlayQueued(string name) { return CrossFadeQueued(name, 0, QueueMode.CompleteOthers); }
+		public void Stop() { queued.Clear(); foreach (AnimationState s in states) StopState(s); }
+		public void Stop(string name) { AnimationState s = this[name]; if (s != null) StopState(s); }
+		static void StopState(AnimationState s) { s.enabled = false; s.time = 0; }
+		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
+		public bool isPlaying { get { return states.Any(s => s.enabled); } }
+		public void Sample() { }
+
+		internal void Advance(float dt)
+		{
+			foreach (AnimationState s in states.Where(x => x.enabled).ToList())
+			{
+				s.time += s.speed * dt;
+				WrapMode w = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
+				if (w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever) continue;
+				if (s.speed >= 0 ? s.time >= s.length : s.time <= 0) StopState(s);
+			}
+			if (queued.Count > 0 && !isPlaying) { string next = queued[0]; queued.RemoveAt(0); Play(next); }
+		}
+	}
+
+	public class AudioClip : Object
+	{
+		public float length = 1;
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1, pitch = 1;
+		public bool mute, loop, playOnAwake = true;
+		float startedAt = -1;
+		/// <summary>Every clip this source played, in order.</summary>
+		public readonly List<string> played = new List<string>();
+		public bool isPlaying { get { return startedAt >= 0 && (loop || !clip || Time.time - startedAt < clip.length); } }
+		public void Play() { startedAt = Time.time; played.Add(clip ? clip.name : ""); Engine.Sound(this, clip); }
+		public void Stop() { startedAt = -1; }
+		public void Pause() { startedAt = -1; }
+		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1); }
+		public void PlayOneShot(AudioClip c, float volumeScale) { played.Add(c ? c.name : ""); Engine.Sound(this, c); }
+	}
+
+	public class ParticleSystem : Component
+	{
+		public bool enableEmission = true, loop = true, playOnAwake = true;
+		public float emissionRate = 10;
+		public int particleCount { get; internal set; }
+		public bool isPlaying { get; private set; }
+		public void Emit(int count) { particleCount += count; }
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+		public void Clear() { particleCount = 0; }
+	}
+
+	public class ParticleEmitter : Component
+	{
+		public bool emit = true, enabled = true;
+		public int particleCount { get; internal set; }
+		public void Emit() { particleCount++; }
+		public void Emit(int count) { particleCount += count; }
+		public void ClearParticles() { particleCount = 0; }
+	}
+
+	public class Shader : Object
+	{
+		public static Shader Find(string name) { return new Shader { name = name }; }
+	}
+
+	public class Texture : Object
+	{
+		public virtual int width { get; set; }
+		public virtual int height { get; set; }
+	}
+
+	public class Texture2D : Texture
+	{
+		Color[] pixels;
+		public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
+		public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
+		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
+		public void Apply() { }
+	}
+
+	public class Material : Object
+	{
+		public Shader shader;
+		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>(), scales = new Dictionary<string, Vector2>();
+		public Texture mainTexture;
+		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; colors = new Dictionary<string, Color>(source.colors); }
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public void SetColor(string name, Color c) { colors[name] = c; }
+		public Color GetColor(string name) { Color c; return colors.TryGetValue(name, out c) ? c : Color.white; }
+		public void SetTextureOffset(string name, Vector2 v) { offsets[name] = v; }
+		public Vector2 GetTextureOffset(string name) { Vector2 v; return offsets.TryGetValue(name, out v) ? v : Vector2.zero; }
+		public void SetTextureScale(string name, Vector2 v) { scales[name] = v; }
+		public Vector2 GetTextureScale(string name) { Vector2 v; return scales.TryGetValue(name, out v) ? v : new Vector2(1, 1); }
+		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		Material shared, instance;
+		public Material sharedMaterial { get { return shared; } set { shared = value; instance = null; } }
+		public Material material
+		{
+			get { if (instance == null && shared != null) instance = new Material(shared) { name = shared.name + " (Instance)" }; return instance; }
+			set { shared = instance = value; }
+		}
+		public bool isVisible { get; internal set; }
+		public Bounds bounds { get { return new Bounds(transform.position, Vector3.one); } }
+	}
+	public class MeshRenderer : Renderer { }
+	public class SkinnedMeshRenderer : Renderer { }
+
+	public class GUITexture : Behaviour
+	{
+		public Texture texture;
+		public Rect pixelInset;
+		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+	}
+
+	public static partial class Engine
+	{
+		/// <summary>Every sound played: "object: clip".</summary>
+		public static readonly List<string> Sounds = new List<string>();
+		internal static void Sound(AudioSource s, AudioClip c)
+		{
+			Sounds.Add(s.name + ": " + (c ? c.name : ""));
+		}
+		static partial void ResetMedia() { Sounds.Clear(); }
+		static partial void AfterUpdate()
+		{
+			foreach (GameObject go in objects.ToList())
+				if (go.awoken && go.activeInHierarchy)
+					foreach (Animation a in go.components.OfType<Animation>().ToList()) if (a.enabled) a.Advance(Time.deltaTime);
+		}
+	}
+}
