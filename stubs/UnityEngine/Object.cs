@@ -252,7 +252,10 @@ namespace UnityEngine
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		internal virtual void ResetEngineState() { }
+		internal bool woke;
+		internal virtual void ResetEngineState() { woke = false; }
+		// Built-in components do their part of Awake here (e.g. play automatically).
+		internal virtual void OnAwake() { }
 
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
@@ -327,9 +330,9 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awakeDone, started;
-		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-		internal readonly List<Engine.Timer> invokes = new List<Engine.Timer>();
-		internal override void ResetEngineState() { }
+		internal List<Coroutine> coroutines = new List<Coroutine>();
+		internal List<Engine.Timer> invokes = new List<Engine.Timer>();
+		internal override void ResetEngineState() { base.ResetEngineState(); awakeDone = started = false; coroutines = new List<Coroutine>(); invokes = new List<Engine.Timer>(); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine, null); }
 		public Coroutine StartCoroutine(string method) { return StartCoroutine(method, null); }
