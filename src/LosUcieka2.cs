@@ -49,6 +49,7 @@ public class LosUcieka2 : MonoBehaviour {
 	void Start () {
 
 		GameLogic.player = gameObject;
+		controller = GetComponent<ThirdPController>();
 		//Setting up additional stuff: Enumerator, Targeting, etc.
 		side = PathPosition.Center;
 		

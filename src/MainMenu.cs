@@ -248,7 +248,7 @@ class MainMenu : MonoBehaviour
                 }
 			case MenuObjType.Buty:
 				{
-						currentRect = new Rect(menuPos.x - 100 * ratio1, menuPos.y - 200 * ratio1, 300 * ratio1, 280 * ratio1);
+						currentRect = new Rect(menuPos.x - 100 * ratio1, menuPos.y - 80 * ratio1, 300 * ratio1, 280 * ratio1);
 
 					GUI.BeginGroup(new Rect(menuPos.x - 100 * ratio1, Screen.height - menuPos.y - 200 * ratio1, 300 * ratio1, 280 * ratio1));
 
@@ -276,7 +276,7 @@ class MainMenu : MonoBehaviour
 				}
 			case MenuObjType.Drzwi:
 				{
-						currentRect = new Rect(menuPos.x - 100 * ratio1, menuPos.y - 70 * ratio1, 600 * ratio1, 300 * ratio1);
+						currentRect = new Rect(menuPos.x - 100 * ratio1, menuPos.y - 230 * ratio1, 600 * ratio1, 300 * ratio1);
 
 
 
@@ -337,7 +337,7 @@ class MainMenu : MonoBehaviour
 				}
 			case MenuObjType.Gnojek:
 				{
-						currentRect = new Rect(menuPos.x + 100 * ratio1, menuPos.y - menuPos.y - 280 * ratio1, 450 * ratio1, 200 * ratio1);
+						currentRect = new Rect(menuPos.x + 100 * ratio1, menuPos.y + 80 * ratio1, 450 * ratio1, 200 * ratio1);
 					GUI.BeginGroup(new Rect(menuPos.x + 100 * ratio1, Screen.height - menuPos.y - 280 * ratio1, 450 * ratio1, 200 * ratio1));
 
 					GUI.Box(new Rect(0, 0, 450 * ratio1, 200 * ratio1), EXITPROMT);
@@ -357,7 +357,7 @@ class MainMenu : MonoBehaviour
 				}
 			case MenuObjType.Tabliczka:
 				{
-						currentRect = new Rect(menuPos.x - 200 * ratio1 / 2, menuPos.y - 140 * ratio1 / 2, 200 * ratio1, 140 * ratio1);
+						currentRect = new Rect(menuPos.x + 200 * ratio1 / 2, menuPos.y + 700 * ratio1 / 2 - 900 * ratio1, 700 * ratio1, 900 * ratio1);
 					GUI.BeginGroup(new Rect(menuPos.x + 200 * ratio1 / 2, Screen.height - menuPos.y - 700 * ratio1 / 2, 700 * ratio1, 900 * ratio1));
 
 					GUI.Box(new Rect(0, 0, 700 * ratio1, 800 * ratio1), INFO);

@@ -70,6 +70,7 @@ namespace UnityEngine
 		public static bool anyKey { get { return held.Count > 0; } }
 		public static bool anyKeyDown { get { return down.Count > 0; } }
 		public static Vector3 mousePosition { get { return mouse; } }
+		internal static bool mouseMoved { get { return mouse != lastMouse; } }
 		public static string inputString { get { return typed; } }
 
 		static KeyCode[] ButtonKeys(string name)

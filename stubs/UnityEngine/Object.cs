@@ -317,6 +317,7 @@ namespace UnityEngine
 		internal IEnumerator routine;
 		internal string method;
 		internal bool done;
+		internal int frame;
 		internal float waitUntil = -1;
 		internal Coroutine waitFor;
 	}
