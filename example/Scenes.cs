@@ -63,7 +63,7 @@ public static class Scenes
 		return ground;
 	}
 
-	static void Loader()
+	public static void Loader()
 	{
 		new GameObject("Loading").AddComponent<Loading_Screen>().Scena_Domek = Blank("loading");
 		new GameObject("Texts").AddComponent<TextManager>();
@@ -83,7 +83,7 @@ public static class Scenes
 		am.butelka = Sounds("butelka"); am.bek = Sounds("bek"); am.trzaskwnyk = Sounds("trzaskwnyk"); am.punchLos = Sounds("punchLos");
 		var pm = g.AddComponent<PrefabsManager>();
 		pm.bees = Prefab("bees"); pm.particleBelka = Prefab("particleBelka"); pm.butelkaParticle = Prefab("butelkaParticle");
-		pm.waterSplash = Prefab("waterSplash"); pm.appleTakeParticle = Prefab("appleTakeParticle"); pm.hitParticle = Prefab("hitParticle");
+		pm.waterSplash = Prefab("waterSplash"); pm.waterSplash.AddComponent<ParticleEmitter>(); pm.appleTakeParticle = Prefab("appleTakeParticle"); pm.hitParticle = Prefab("hitParticle");
 		pm.szyszkaParticle = Prefab("szyszkaParticle"); pm.jagodyParticle = Prefab("jagodyParticle");
 		var ui = g.AddComponent<UI>();
 		ui.font = ui.font2 = new Font { name = "font" };
@@ -111,12 +111,15 @@ public static class Scenes
 		Transform spine2 = Child(Child(Child(hips, "Spine"), "Spine1"), "Spine2");
 		Child(spine2, "PelerynaBase").localPosition = new Vector3(0, 1.5f, -0.3f);
 		Child(spine2, "Neck").localPosition = new Vector3(0, 1.8f, 0);
+		Transform leftHand = Child(spine2, "LeftHand"), rightHand = Child(spine2, "RightHand");
 		foreach (string side in new[] { "Right", "Left" })
 			Child(Child(Child(Child(hips, side + "UpLeg"), side + "Leg"), side + "Foot"), side + "ToeBase");
 		Child(model, "los_plaszcz").gameObject.AddComponent<SkinnedMeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
 		Child(p.transform, "lookat");
 		Child(p.transform, "dym").gameObject.AddComponent<ParticleEmitter>();
-		p.AddComponent<ThirdPController>();
+		var controller = p.AddComponent<ThirdPController>();
+		controller.leftHand = leftHand;
+		controller.rightHand = rightHand;
 		var animator = p.AddComponent<Animator>();
 		animator.health = p.AddComponent<HealthEnergy>();
 		animator.sladKopyta = Prefab("slad");

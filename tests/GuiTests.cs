@@ -21,8 +21,7 @@ public class GuiTests : GameTest
 	{
 		Scenes.MainCamera();
 		Scenes.Ground();
-		new GameObject("Texts").AddComponent<TextManager>();
-		new GameObject("Loading").AddComponent<Loading_Screen>();
+		Scenes.Loader();
 		more(Scenes.GameLogicBlock(), Scenes.Player(Vector3.zero));
 	}
 

@@ -27,8 +27,7 @@ public class LevelTests : GameTest
 				Scenes.MainCamera().AddComponent<TiltShift>();
 				Scenes.Ground();
 				logic = Scenes.GameLogicBlock();
-				new GameObject("Texts").AddComponent<TextManager>();
-				new GameObject("Loading").AddComponent<Loading_Screen>();
+				Scenes.Loader();
 				player = Scenes.Player(Vector3.zero);
 				build();
 			});

@@ -287,13 +287,11 @@ public class PhysicsTests : GameTest
 	{
 		Level(() =>
 		{
-			((PrefabsManager)GameObject.FindObjectOfType(typeof(PrefabsManager))).waterSplash.AddComponent<ParticleEmitter>();
 			GameObject water = Box("water", V(0, 1, 10), V(10, 2, 10), true);
 			water.GetComponent<BoxCollider>().center = V(0, -1, 0);
 			water.AddComponent<WaterDmg>();
 			Box("bank", V(0, 0.75f, 30), V(10, 1.5f, 10)).layer = 11;
 		});
-		tpc.leftHand = tpc.rightHand = player.transform;
 		Animator animator = player.GetComponent<Animator>();
 		player.transform.position = V(0, 0, 10);
 		Frame();
