@@ -284,7 +284,7 @@ namespace UnityEngine
 			if (inputPass)
 			{
 				StartPass(new Event { screenMouse = GUI.ScreenMouse, type = EventType.Repaint });
-				foreach (MonoBehaviour b in Live()) if (b.enabled && b.started && FindMethod(b.GetType(), "OnGUI", 0) != null) { GUI.BeginCall(); Call(b, "OnGUI", null, false); }
+				RunOnGUI();
 				GUI.EndCall();
 			}
 			ScreenItems = GUITextureItems().Concat(GUI.drawn.Where(i => i != null).OrderByDescending(i => i.depth)).ToList();

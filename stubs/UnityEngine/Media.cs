@@ -253,15 +253,12 @@ namespace UnityEngine
 		// The enabled GUITextures on active objects, as screen items (GUI draws them first).
 		internal static List<ScreenItem> GUITextureItems()
 		{
-			return objects.Where(go => go.awoken && go.activeInHierarchy).SelectMany(go => go.components.OfType<GUITexture>())
-				.Where(g => g.enabled).Select(g => g.Item()).ToList();
+			return Live<GUITexture>().Where(g => g.enabled).Select(g => g.Item()).ToList();
 		}
 		static partial void ResetMedia() { Sounds.Clear(); }
 		static partial void AfterUpdate()
 		{
-			foreach (GameObject go in objects.ToList())
-				if (go.awoken && go.activeInHierarchy)
-					foreach (Animation a in go.components.OfType<Animation>().ToList()) if (a.enabled) a.Advance(Time.deltaTime);
+			foreach (Animation a in Live<Animation>()) if (a.enabled) a.Advance(Time.deltaTime);
 		}
 	}
 }

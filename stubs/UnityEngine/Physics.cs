@@ -251,9 +251,7 @@ namespace UnityEngine
 
 		internal static IEnumerable<Collider> Colliders()
 		{
-			foreach (GameObject go in Engine.objects.ToList())
-				if (go.activeInHierarchy)
-					foreach (Collider c in go.components.OfType<Collider>().ToList()) if (c.Live) yield return c;
+			return Engine.Live<Collider>().Where(c => c.Live);
 		}
 
 		static bool Within(Transform t, Transform top)
@@ -398,9 +396,7 @@ namespace UnityEngine
 
 		static partial void FixedStep(float dt)
 		{
-			foreach (GameObject go in objects.ToList())
-				if (go.awoken && go.activeInHierarchy)
-					foreach (Rigidbody r in go.components.OfType<Rigidbody>().ToList()) if (r) r.Step(dt);
+			foreach (Rigidbody r in Live<Rigidbody>()) r.Step(dt);
 		}
 
 		static partial void BeforeUpdate()
@@ -455,16 +451,14 @@ namespace UnityEngine
 		static partial void LateStep()
 		{
 			Camera cam = Camera.main;
-			foreach (GameObject go in objects.ToList())
-				if (go.awoken && go.activeInHierarchy)
-					foreach (Renderer r in go.components.OfType<Renderer>().ToList())
-					{
-						Vector3 s = cam ? cam.WorldToScreenPoint(r.bounds.center) : Vector3.zero;
-						bool visible = r.enabled && cam && s.z > cam.nearClipPlane && s.z < cam.farClipPlane && s.x >= 0 && s.x <= Screen.width && s.y >= 0 && s.y <= Screen.height;
-						if (visible == r.isVisible) continue;
-						r.isVisible = visible;
-						go.SendMessage(visible ? "OnBecameVisible" : "OnBecameInvisible", SendMessageOptions.DontRequireReceiver);
-					}
+			foreach (Renderer r in Live<Renderer>())
+			{
+				Vector3 s = cam ? cam.WorldToScreenPoint(r.bounds.center) : Vector3.zero;
+				bool visible = r.enabled && cam && s.z > cam.nearClipPlane && s.z < cam.farClipPlane && s.x >= 0 && s.x <= Screen.width && s.y >= 0 && s.y <= Screen.height;
+				if (visible == r.isVisible) continue;
+				r.isVisible = visible;
+				r.gameObject.SendMessage(visible ? "OnBecameVisible" : "OnBecameInvisible", SendMessageOptions.DontRequireReceiver);
+			}
 		}
 	}
 }
