@@ -109,6 +109,7 @@ public class CollisionCreator: MonoBehaviour {
 					target.transform.localRotation = Quaternion.identity;
 					target.layer = LayerMask.NameToLayer(GameplayTags.Layer_CollisionCreator);
 					cubeCollider = target.AddComponent<CollisionCreator>();
+					cubeCollider.height = height;
 					if (material == null) {
 						parentMesh = cubeCollider;
 					} else {

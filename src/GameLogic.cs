@@ -16,15 +16,17 @@ public class GameLogic : MonoBehaviour
 		instance = this;
 	}
 
-	void Start()
+	System.Collections.IEnumerator Start()
 	{
 		// LOAD is set by the menu's Load and by HealthEnergy's Try again.
 		if (PlayerPrefs.GetInt("LOAD", 0) != 1)
-			return;
+			yield break;
 		PlayerPrefs.SetInt("LOAD", 0);
+		// Replays one frame later, once every script of the level (cages, idle clips) has started.
+		yield return 0;
 		SaveData data = SaveSystem.Load();
 		if (data == null)
-			return;
+			yield break;
 		if (player)
 		{
 			player.transform.position = data.losPosition;

@@ -74,6 +74,8 @@ public class Loading_Screen : MonoBehaviour {
 	public void LoadMenu()
 	{
 		loading=true;
+		FXArea.Clean();
+		Music.Clean();
 		Application.LoadLevel(0);
 	}
 	

@@ -369,7 +369,7 @@ class MainMenu : MonoBehaviour
                         link.normal.textColor = Color.blue;
                         link.fontSize = (int)(30 * ratio1);
 
-                        Rect txtPos = new Rect(15, 30 + 120 * ratio1, 600 * ratio1, 50 * ratio1);
+                        Rect txtPos = new Rect(15, 30 + 120 * ratio1, 600 * ratio1, 30 * ratio1);
                         // Labels do not react to clicks, so a MouseUp inside the rectangle is
                         // tested by hand. Event.current.mousePosition is in the same group
                         // coordinates as txtPos.
@@ -380,14 +380,14 @@ class MainMenu : MonoBehaviour
                         GUI.Label(txtPos, "http://shop.example", link);
 
 
-                        txtPos = new Rect(15, 30 + 150 * ratio1, 600 * ratio1, 50 * ratio1);
+                        txtPos = new Rect(15, 30 + 150 * ratio1, 600 * ratio1, 30 * ratio1);
                         if (Event.current.type == EventType.MouseUp && txtPos.Contains(Event.current.mousePosition))
                         {
                             Application.OpenURL("http://partner-one.example");
                         }
                         GUI.Label(txtPos, "http://partner-one.example", link);
 
-                        txtPos = new Rect(15, 30 + 180 * ratio1, 600 * ratio1, 50 * ratio1);
+                        txtPos = new Rect(15, 30 + 180 * ratio1, 600 * ratio1, 30 * ratio1);
                         if (Event.current.type == EventType.MouseUp && txtPos.Contains(Event.current.mousePosition))
                         {
                             Application.OpenURL("http://partner-two.example");
@@ -395,7 +395,7 @@ class MainMenu : MonoBehaviour
                         GUI.Label(txtPos, "http://partner-two.example", link);
 
 
-                        txtPos = new Rect(15, 30 + 210 * ratio1, 600 * ratio1, 50 * ratio1);
+                        txtPos = new Rect(15, 30 + 210 * ratio1, 600 * ratio1, 30 * ratio1);
                         if (Event.current.type == EventType.MouseUp && txtPos.Contains(Event.current.mousePosition))
                         {
                             Application.OpenURL("http://game.example");

@@ -121,10 +121,6 @@ public class ThirdPController : MonoBehaviour {
     void Update()
     {
 
-        if (InputManager.bjump && (isControllable || Losucieka)) {
-            lastJumpButtonTime = Time.time;
-        }
-
         // Casts 10 units down from 0.2 above the pivot, against layer mask 2048 only; the hit
         // feeds both the slope check and the hover height.
         Physics.Raycast(transform.position + new Vector3(0,0.2f,0), new Vector3(0, -1,0), out Flyhit,10,2048);
@@ -147,6 +143,10 @@ public class ThirdPController : MonoBehaviour {
             }
             else
 				restoreSpeed();
+        }
+
+        if (InputManager.bjump && (isControllable || Losucieka)) {
+            lastJumpButtonTime = Time.time;
         }
 
 

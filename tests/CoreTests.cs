@@ -20,9 +20,26 @@ public class CoreTests : GameTest
 	}
 
 	[Fact]
-	public void SaveGameThenLoadRestoresPositionPointsAndLogic()
+	public void SaveGameThenLoadRestoresPositionPointsAndFreedCages()
 	{
-		AddLevel();
+		Klatka[] cages = new Klatka[3];
+		Engine.AddScene("MainMenu", () => { });
+		Engine.AddScene("Level3", () =>
+		{
+			// GameLogic comes before the cages, so its Start runs before theirs.
+			new GameObject("GameLogic").AddComponent<GameLogic>();
+			new GameObject("LevelLogic").AddComponent<LevelLogic3>();
+			player = new GameObject("SuperLos");
+			GameLogic.player = player;
+			for (int i = 0; i < 3; i++)
+			{
+				Animation anim = new GameObject("klatka" + i).AddComponent<Animation>();
+				anim.playAutomatically = false;
+				anim.clip = Scenes.Clip("klatka", 1);
+				cages[i] = anim.gameObject.AddComponent<Klatka>();
+				cages[i].id = i;
+			}
+		});
 		PlayerPrefs.SetInt("setSlot", 91);
 		PlayerPrefs.SetString("slotName91", "Ala");
 		try
@@ -31,16 +48,19 @@ public class CoreTests : GameTest
 			Engine.Frames(1);
 			player.transform.position = new Vector3(1, 2, 3);
 			GameLogic.points = 7;
-			LevelLogic.SetVariable(new LogicVariable { name = "DzieciakNaRamie", value = 1 });
+			cages[0].WasHitted();
+			cages[2].WasHitted();
 			GameLogic.instance.SaveGame(false);
 
 			GameLogic.points = 0;
 			PlayerPrefs.SetInt("LOAD", 1);
 			Engine.LoadScene(1);
-			Engine.Frames(1);
+			Engine.Frames(2);
 			Assert.Equal(new Vector3(1, 2, 3), player.transform.position);
 			Assert.Equal(7, GameLogic.points);
-			Assert.True(LevelLogic.CheckVariable("DzieciakNaRamie".GetHashCode(), 1));
+			Assert.True(cages[0].animation.IsPlaying("klatka"));
+			Assert.False(cages[1].animation.IsPlaying("klatka"));
+			Assert.True(cages[2].animation.IsPlaying("klatka"));
 			Assert.Equal(0, PlayerPrefs.GetInt("LOAD"));
 			SaveData data = SaveSystem.Load();
 			Assert.Equal("Ala", data.playerName);

@@ -150,7 +150,8 @@ public class GuiTests : GameTest
 	{
 		Menu();
 		Open(MenuObjType.Tabliczka, 600);
-		Assert.True(Engine.ClickOn("http://partner-two.example"));
+		// The upper part of a link's text lies inside this link's area only.
+		Click(Engine.OnScreen("http://partner-two.example"), 0.5f, 0.1f);
 		Assert.True(Engine.ClickOn("<logo>"));
 		Assert.Equal(new[] { "http://partner-two.example", "http://studio.example" }, Engine.OpenedUrls);
 	}
@@ -294,6 +295,7 @@ public class GuiTests : GameTest
 		Engine.ClickOn("Exit");
 		Engine.Frames(2);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal(0.2f, Camera.main.audio.volume, 2);
 	}
 
 	static float Alpha() { ScreenItem i = Engine.OnScreen("RGBA("); return i == null ? 0 : float.Parse(i.text.Split(',')[3].Trim(' ', ')', '>'), CultureInfo.InvariantCulture); }

@@ -168,13 +168,17 @@ public class PhysicsTests : GameTest
 		GameObject slope = null;
 		Level(() =>
 		{
+			// The player stands on a flat floor that the ground ray (layer 11 only) does not see.
+			Box("floor", V(0, -0.5f, 0), V(20, 1, 20));
 			slope = Box("slope", V(0, -6.81f, 0), V(20, 1, 20));
 			slope.layer = 11;
 			slope.transform.rotation = Quaternion.Euler(40, 0, 0);
 		}, false);
+		float y = Pos.y;
 		Tap("space");
-		Seconds(0.5f);
-		False(tpc.IsJumping());
+		Seconds(0.1f);
+		False(tpc.IsJumping() || Pos.y > y, "took off");
+		Seconds(0.4f);
 		True(tpc.steepVector.y < 0.8f && tpc.runSpeed < 1 && tpc.walkSpeed < 0.5f);
 		True(Math.Abs(Pos.z) > 0.5f, "pushed along the slope");
 		slope.transform.rotation = Quaternion.identity;
@@ -618,6 +622,7 @@ public class PhysicsTests : GameTest
 		Level(() =>
 		{
 			walls = new GameObject("walls").AddComponent<CollisionCreator>();
+			walls.height = 3;
 			foreach (var v in new[] { V(-5, 0, 3), V(5, 0, 3), V(5, 0, -3), V(-5, 0, -3) })
 				walls.listOfNodes.Add(new CollisionNode(v));
 			walls.listOfBranches.Add(new CollisionBranch(0, 1) { physicMaterial = ice });
@@ -631,7 +636,7 @@ public class PhysicsTests : GameTest
 		MeshCollider icy = made.Single(c => c.sharedMaterial == ice);
 		Equal(8, icy.sharedMesh.vertices.Length);
 		Equal(new[] { 0, 1, 2, 2, 1, 3, 4, 5, 6, 6, 5, 7 }, icy.sharedMesh.triangles);
-		Equal(5, icy.bounds.size.y, 3);
+		Equal(3, icy.bounds.max.y, 3);
 		RaycastHit hit;
 		True(Physics.Raycast(V(0, 1, 0), Vector3.forward, out hit, 10));
 		Equal(icy, hit.collider);
