@@ -490,6 +490,17 @@ public class LevelTests : GameTest
 		Assert.Equal("Level5", Application.loadedLevelName);
 	}
 
+	static GameObject Target(string name, float y)
+	{
+		var go = new GameObject(name);
+		go.transform.position = new Vector3(3, 0.5f + y, 0);
+		go.AddComponent<BoxCollider>();
+		go.AddComponent<onParticleHit>();
+		return go;
+	}
+	// One Space press, then time for the energy to come back.
+	static void Drop() { Engine.Tap("space"); Engine.Seconds(0.3f); }
+
 	[Fact]
 	public void BonusBirdStartsTheRunDroppingsScoreAndAHundredPointsUnlockTheBonus()
 	{
@@ -502,7 +513,9 @@ public class LevelTests : GameTest
 			var run = player.AddComponent<LosUcieka2>();
 			run.enabled = false;
 			run.sciezka = PathOf(null, Vector3.zero, new Vector3(0, 0, 200));
-			run.poo = poo = Scenes.Child(player.transform, "poo").gameObject.AddComponent<ParticleSystem>();
+			// The droppings fall from above a stack of targets: the digger on top, the others below.
+			run.poo = poo = new GameObject("poo").AddComponent<ParticleSystem>();
+			poo.transform.position = new Vector3(3, 60, 0);
 			gui = player.AddComponent<guiBonusLevel>();
 			gui.time = 3;
 			gui.tlo = Scenes.Blank("tlo");
@@ -512,9 +525,8 @@ public class LevelTests : GameTest
 			gui.ptak2_object = Off("bird2");
 			gui.ptak_1 = flock = Off("flock1");
 			gui.ptak_2 = Off("flock2");
-			(digger = new GameObject("M_Excavator")).AddComponent<onParticleHit>();
-			targets = Enumerable.Range(0, 48).Select(i => new GameObject("cel" + i)).ToArray();
-			foreach (GameObject t in targets) t.AddComponent<onParticleHit>();
+			digger = Target("M_Excavator", 48);
+			targets = Enumerable.Range(0, 48).Select(i => Target("cel" + i, i)).ToArray();
 		}, "Bonus_menu", "Bonus");
 		var health = player.GetComponent<HealthEnergy>();
 		Assert.NotNull(Engine.OnScreen(Text("CHOOSE_BIRD")));
@@ -535,16 +547,14 @@ public class LevelTests : GameTest
 		Engine.LoadScene("Bonus");
 		Engine.Frames(1);
 		Assert.True(Engine.ClickOn("ptak2"));
-		for (int i = 0; i < 10; i++) digger.SendMessage("OnParticleCollision", poo.gameObject);
+		for (int i = 0; i < 10; i++) Drop();
 		Assert.Equal(0, gui.points);
-		digger.SendMessage("OnParticleCollision", poo.gameObject);
-		Engine.Frames(1);
+		Drop();
 		Assert.Equal(5, gui.points);
 		Assert.False(digger);
 		Assert.NotNull(Engine.OnScreen(Text("POINTS") + " 5/100"));
 		Assert.Equal(0, PlayerPrefs.GetInt("Bonus"));
-		foreach (GameObject t in targets) t.SendMessage("OnParticleCollision", poo.gameObject);
-		Engine.Frames(1);
+		foreach (GameObject t in targets) Drop();
 		Assert.Equal(1, PlayerPrefs.GetInt("Bonus"));
 		Assert.Equal("Next", Application.loadedLevelName);
 	}
@@ -559,12 +569,20 @@ public class LevelTests : GameTest
 			var l = (reload = new GameObject("loadlevel")).AddComponent<loadlevel>();
 			l.particle1 = Off("particle1");
 			l.particle2 = Off("particle2");
+			// The clip calls load0 halfway and load at its end.
+			AnimationClip clip = Scenes.Clip("wybuch", 2);
+			clip.AddEvent(new AnimationEvent { time = 1, functionName = "load0" });
+			clip.AddEvent(new AnimationEvent { time = 2, functionName = "load" });
+			var anim = reload.AddComponent<Animation>();
+			anim.playAutomatically = false;
+			anim.clip = clip;
 		}, "Level1");
 		var first = reload.GetComponent<loadlevel>();
-		reload.SendMessage("load0");
+		reload.animation.Play();
+		Engine.Seconds(1.1f);
 		Assert.True(first.particle1.activeSelf && first.particle2.activeSelf);
-		reload.SendMessage("load");
-		Engine.Frames(1);
+		Assert.Same(first, reload.GetComponent<loadlevel>());
+		Engine.Seconds(1);
 		Assert.Equal("Level1", Application.loadedLevelName);
 		Assert.False(first);
 		Assert.False(reload.GetComponent<loadlevel>().particle1.activeSelf);

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not Unity's code): legacy animation, audio, particles, renderers,
-// materials and textures. Nothing is drawn or heard; clips run by time and what played is recorded.
+// materials and textures. Nothing is drawn or heard; clips run by time and send their events, emitted
+// particles fall straight down onto the first collider, and what played is recorded.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +15,14 @@ namespace UnityEngine
 	{
 		public float length = 1;
 		public WrapMode wrapMode;
+		internal List<AnimationEvent> events = new List<AnimationEvent>();
+		public void AddEvent(AnimationEvent e) { events.Add(e); }
+	}
+
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
 	}
 
 	public class AnimationState
@@ -111,7 +120,12 @@ namespace UnityEngine
 		{
 			foreach (AnimationState s in states.Where(x => x.enabled).ToList())
 			{
+				float from = s.time;
 				s.time += s.speed * dt;
+				// An event whose time the clip passed this step goes to this object as a message.
+				if (s.clip)
+					foreach (AnimationEvent e in s.clip.events.ToList())
+						if (e.time > Math.Min(from, s.time) && e.time <= Math.Max(from, s.time)) SendMessage(e.functionName);
 				WrapMode w = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
 				if (w == WrapMode.Loop || w == WrapMode.PingPong) continue;
 				bool ended = s.speed >= 0 ? s.time >= s.length : s.time <= 0;
@@ -153,7 +167,14 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 		internal override void OnAwake() { if (playOnAwake) Play(); }
 		internal override void ResetEngineState() { base.ResetEngineState(); particleCount = 0; isPlaying = false; }
-		public void Emit(int count) { particleCount += count; }
+		// The particles fall straight down: the first collider below is hit, once per call.
+		public void Emit(int count)
+		{
+			particleCount += count;
+			RaycastHit hit;
+			if (count > 0 && Physics.Raycast(transform.position, Vector3.down, out hit, float.PositiveInfinity))
+				hit.collider.gameObject.SendMessage("OnParticleCollision", gameObject, SendMessageOptions.DontRequireReceiver);
+		}
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 		public void Clear() { particleCount = 0; }
