@@ -7,15 +7,17 @@ public class CoreTests : GameTest
 {
 	GameObject player;
 
-	void AddLevel()
+	// GameLogic comes first, so its Start runs before the Start of what more adds.
+	void AddLevel<T>(System.Action more = null) where T : LevelLogic
 	{
 		Engine.AddScene("MainMenu", () => { });
 		Engine.AddScene("Level1", () =>
 		{
 			new GameObject("GameLogic").AddComponent<GameLogic>();
-			new GameObject("LevelLogic").AddComponent<LevelLogic5>();
+			new GameObject("LevelLogic").AddComponent<T>();
 			player = new GameObject("SuperLos");
 			GameLogic.player = player;
+			if (more != null) more();
 		});
 	}
 
@@ -23,14 +25,8 @@ public class CoreTests : GameTest
 	public void SaveGameThenLoadRestoresPositionPointsAndFreedCages()
 	{
 		Klatka[] cages = new Klatka[3];
-		Engine.AddScene("MainMenu", () => { });
-		Engine.AddScene("Level3", () =>
+		AddLevel<LevelLogic3>(() =>
 		{
-			// GameLogic comes before the cages, so its Start runs before theirs.
-			new GameObject("GameLogic").AddComponent<GameLogic>();
-			new GameObject("LevelLogic").AddComponent<LevelLogic3>();
-			player = new GameObject("SuperLos");
-			GameLogic.player = player;
 			for (int i = 0; i < 3; i++)
 			{
 				Animation anim = new GameObject("klatka" + i).AddComponent<Animation>();
@@ -86,7 +82,7 @@ public class CoreTests : GameTest
 	[Fact]
 	public void LevelLogicSetsChecksSavesAndReplaysVariables()
 	{
-		AddLevel();
+		AddLevel<LevelLogic5>();
 		Engine.LoadScene(1);
 		int hash = "DzieciakZRamienia".GetHashCode();
 		Assert.True(LevelLogic.CheckVariable(hash, 0));

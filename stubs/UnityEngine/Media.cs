@@ -124,7 +124,7 @@ namespace UnityEngine
 				s.time += s.speed * dt;
 				// An event whose time the clip passed this step goes to this object as a message.
 				if (s.clip)
-					foreach (AnimationEvent e in s.clip.events.ToList())
+					foreach (AnimationEvent e in s.clip.events)
 						if (e.time > Math.Min(from, s.time) && e.time <= Math.Max(from, s.time)) SendMessage(e.functionName);
 				WrapMode w = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
 				if (w == WrapMode.Loop || w == WrapMode.PingPong) continue;
