@@ -433,13 +433,12 @@ class Animator : MonoBehaviour {
 					sl.PlayPunchHit();
 					trafil = true;
 				}
+			}
 				
-				// This runs once per punchable object, so an active cage gets hit once per list
-				// entry.
-				if (Klatka.activeCage >= 0) {
-					GameLogic.instance.klatki[Klatka.activeCage].WasHitted();
-					sl.PlayPunchHit();
-				}
+			// Runs once per punch, whatever the list of punchable objects holds.
+			if (Klatka.activeCage >= 0) {
+				GameLogic.instance.klatki[Klatka.activeCage].WasHitted();
+				sl.PlayPunchHit();
 			}
 			
 			AudioManager.PlayPunch();

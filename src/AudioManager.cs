@@ -56,31 +56,29 @@ class AudioManager : MonoBehaviour
     }
     public static void PlayKlakson()
     {
-        // The integer Random.Range excludes its max, so the last clip is never chosen, and a
-        // one-clip array always gives index 0.
-        instance.audio.PlayOneShot(instance.klakson[Random.Range(0, instance.klakson.Length - 1)], 1f);
+        // The integer Random.Range excludes its max, so the length picks any clip.
+        instance.audio.PlayOneShot(instance.klakson[Random.Range(0, instance.klakson.Length)], 1f);
     }
     public static void PlayOdzywki(AudioSource AS)
     {
-        // Plays on the caller's source so the sound comes from that object; clip choice shares the
-        // last-clip exclusion above.
-        AS.audio.PlayOneShot(instance.odzywki[Random.Range(0, instance.odzywki.Length - 1)], 1f);
+        // Plays on the caller's source so the sound comes from that object.
+        AS.audio.PlayOneShot(instance.odzywki[Random.Range(0, instance.odzywki.Length)], 1f);
     }
     public static void PlayTrzaskSzklo(AudioSource AS)
     {
-        AS.audio.PlayOneShot(instance.butelka[Random.Range(0, instance.butelka.Length - 1)], 1f);
+        AS.audio.PlayOneShot(instance.butelka[Random.Range(0, instance.butelka.Length)], 1f);
     }
     public static void PlayBek(AudioSource AS)
     {
-        AS.audio.PlayOneShot(instance.bek[Random.Range(0, instance.bek.Length - 1)], 1f);
+        AS.audio.PlayOneShot(instance.bek[Random.Range(0, instance.bek.Length)], 1f);
     }
     public static void PlayWnyki()
     {
-        instance.audio.PlayOneShot(instance.trzaskwnyk[Random.Range(0, instance.trzaskwnyk.Length - 1)], 1f);
+        instance.audio.PlayOneShot(instance.trzaskwnyk[Random.Range(0, instance.trzaskwnyk.Length)], 1f);
     }
     public static void PlayPunch()
     {
-        instance.audio.PlayOneShot(instance.punchLos[Random.Range(0, instance.punchLos.Length - 1)], 1f);
+        instance.audio.PlayOneShot(instance.punchLos[Random.Range(0, instance.punchLos.Length)], 1f);
     }
     public static void PlayDrowning(AudioSource AS)
     {

@@ -75,9 +75,8 @@ class Bandzior : MonoBehaviour
 				if( !throwing )
 				{
 					LookAtLos();
-					// Dividing by smoothDeltaTime turns runSpeed per frame into a speed: 0.25 at
-					// 60 fps gives 15 units/s.
-					if(!stationany) cc.SimpleMove( transform.forward * runSpeed / Time.smoothDeltaTime );
+					// runSpeed is the step per frame at 60 fps, so 0.25 gives 15 units/s.
+					if(!stationany) cc.SimpleMove( transform.forward * runSpeed * 60 );
 					if( !animation.IsPlaying( runAnim.name ) )
 					{
 						animation.CrossFade( runAnim.name );

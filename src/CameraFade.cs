@@ -45,8 +45,8 @@ public class CameraFade : MonoBehaviour
             }
             else
             {
-                //Fade still needs to continue, so calculate and apply the current color
-                SetScreenOverlayColor(m_CurrentScreenOverlayColor + m_DeltaColor * Time.deltaTime);
+                //Fade still needs to continue, so calculate and apply the current color, once a frame (on repaint)
+                if (Event.current.type == EventType.Repaint) SetScreenOverlayColor(m_CurrentScreenOverlayColor + m_DeltaColor * Time.deltaTime);
             }
         }
         else
@@ -79,6 +79,7 @@ public class CameraFade : MonoBehaviour
         // A zero or negative duration applies the colour at once, avoiding a division by zero.
         if (fadeDuration <= 0)
         {
+            m_TargetScreenOverlayColor = newScreenOverlayColor;
             SetScreenOverlayColor(newScreenOverlayColor);
         }
         else

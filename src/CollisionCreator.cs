@@ -125,8 +125,8 @@ public class CollisionCreator: MonoBehaviour {
 			CollisionBranch branch = new CollisionBranch(originalBranch);
 			CollisionNode startNode = listOfNodes[originalBranch.startID];
 			CollisionNode stopNode = listOfNodes[originalBranch.stopID];
-			CollisionNode node1 = new CollisionNode(cubeCollider.transform.TransformPoint(startNode.position));
-			CollisionNode node2 = new CollisionNode(cubeCollider.transform.TransformPoint(stopNode.position));
+			CollisionNode node1 = new CollisionNode(cubeCollider.transform.InverseTransformPoint(startNode.position));
+			CollisionNode node2 = new CollisionNode(cubeCollider.transform.InverseTransformPoint(stopNode.position));
 			
 			int lastID = cubeCollider.listOfNodes.Count;
 			cubeCollider.listOfNodes.Add(node1);

@@ -82,7 +82,7 @@ class Dzik : MonoBehaviour
 			if( Vector3.Distance( transform.position, startPosition ) > 1 )
 			{
 				LookAt2D( startPosition );
-				cc.SimpleMove( transform.forward * walkSpeed / Time.smoothDeltaTime );
+				cc.SimpleMove( transform.forward * walkSpeed * 60 );
 				if( !animation.IsPlaying( Walk ) )
 				{
 					animation.CrossFade( Walk );
@@ -146,7 +146,7 @@ class Dzik : MonoBehaviour
 			if( ( Los.position - transform.position ).magnitude > dist )
 			{
 				LookAt2D( Los );
-				cc.SimpleMove( transform.forward * walkSpeed / Time.smoothDeltaTime );
+				cc.SimpleMove( transform.forward * walkSpeed * 60 );
 				if( !animation.IsPlaying( Walk ) )
 				{
 					animation.CrossFade( Walk );
@@ -205,6 +205,7 @@ class Dzik : MonoBehaviour
 			cc.enabled = false;
 			transform.position -= Vector3.up * 0.2f;
 			StopAllCoroutines();
+			goingSleep = false;
 		}
 		
 		else if( goingSleep )

@@ -76,7 +76,7 @@ public class Frame : MonoBehaviour {
 		{
 			nodedistance = Vector3.Distance(start, nodes.Current);
 			distance+=nodedistance;
-			if(distance<maxMove)
+			if(distance<=maxMove)
 			{
 				start = nodes.Current;
 				if(!nodes.MoveNext())

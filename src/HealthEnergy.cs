@@ -218,11 +218,13 @@ public class HealthEnergy : MonoBehaviour {
         {
             red += Time.deltaTime * 5;
             material.SetColor("_Color", new Color(red, red, red));
+            yield return true;
         }
         while (red > 0.6)
         {
             red -= Time.deltaTime * 5;
             material.SetColor("_Color", new Color(red, red, red));
+            yield return true;
         }
         GodMode = false;
     }
@@ -255,8 +257,8 @@ public class HealthEnergy : MonoBehaviour {
                         hit.gameObject.GetComponent<InteractionObj>().animatinWnyki();
                         wnyki = hit.gameObject.GetComponent<InteractionObj>();
                         ModiffyHealth(-1f);
-                        // Only a hit that leaves health nonzero traps the player.
-                        if (health != 0)
+                        // Only a hit that leaves the player alive traps him.
+                        if (health > 0)
                         {
                             StartCoroutine(StopLos());
                             inwnyki = true;

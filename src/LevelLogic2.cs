@@ -32,7 +32,7 @@ public class LevelLogic2 : LevelLogic
 		if ("worek".GetHashCode() == hash)
 			WorekNaRamie(value);
 		if ("orzechy".GetHashCode() == hash)
-			Orzechy(value);
+			Orzechy(pickedNuts = value);
 		if ("koniec".GetHashCode() == hash)
 			Koniec(value);
 	}

@@ -75,7 +75,6 @@ public class LosUcieka : MonoBehaviour {
 
         if (BIEGNIJ)
         {
-            controller.canRun = true;
             InputManager.bsprint = true;
         }
 
@@ -102,7 +101,7 @@ public class LosUcieka : MonoBehaviour {
 				controller.v = 0;
                 end = true;
 			}
-			currentPoint = (Vector3)nodes.Current;
+			else currentPoint = (Vector3)nodes.Current;
 			target.LookAt(currentPoint);
 		}
         
@@ -191,8 +190,10 @@ public class LosUcieka : MonoBehaviour {
     {
 
         yield return new WaitForSeconds(1f);
-        // After 1 s the walk speed rises by 3, and sprint is then forced every frame.
+        // After 1 s the walk speed rises by 3, running is allowed, and sprint is then forced every
+        // frame.
         controller.walkSpeed += 3;
+        controller.canRun = true;
         BIEGNIJ = true;
 
     }

@@ -63,6 +63,7 @@ public class LosUcieka2 : MonoBehaviour {
 		
 		target.position = GameLogic.player.transform.position;
 		target.LookAt(currentPoint);
+		targetLerp.position = target.position;
 		targetLerp.LookAt(currentPoint);
 		//END	
 		
@@ -92,14 +93,14 @@ public class LosUcieka2 : MonoBehaviour {
 		
 		//Checks to see if there is no more camera nodes, if so, continue on.
 		if (Vector3.Distance (currentPoint, target.position) < 1) {
-				// When nodes run out, Current keeps the last node and the leader keeps moving
+				// When nodes run out, currentPoint keeps the last node and the leader keeps moving
 				// forward.
 				if (!nodes.MoveNext())
 					{
 						controller.v=0;
 						end = true;
 					}
-				currentPoint = (Vector3)nodes.Current;
+				else currentPoint = (Vector3)nodes.Current;
 				// Smoothly turn towards the current node.
 				target.LookAt(Vector3.Lerp(target.position, currentPoint, Time.deltaTime));
 			}

@@ -149,7 +149,7 @@ class Mysliwy : MonoBehaviour
 				if( ( Los.position - transform.position ).magnitude < activeDistanse && pauseTimer <= 0 )
 				{
 					transform.LookAt( currentTarget );
-					cc.SimpleMove( transform.forward * walkSpeed / Time.smoothDeltaTime );
+					cc.SimpleMove( transform.forward * walkSpeed * 60 );
 					if( !animation.IsPlaying( walkAnim.name ) )
 					{
 						animation.CrossFade( walkAnim.name );
@@ -212,6 +212,8 @@ class Mysliwy : MonoBehaviour
 			}
 			dead = true;
 			cc.enabled = false;
+			CancelInvoke( "FireEffect" );
+			damageCone.enabled = false;
 		}
 		// Turns to face the target on every hit, even after death.
 		LookAt2D( Los );

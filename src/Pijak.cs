@@ -68,7 +68,7 @@ class Pijak : MonoBehaviour
 				if( !throwing )
 				{
 					LookAtLos();
-					cc.SimpleMove( transform.forward * runSpeed / Time.smoothDeltaTime );
+					cc.SimpleMove( transform.forward * runSpeed * 60 );
 					if( !animation.IsPlaying( runAnim.name ) )
 					{
 						AudioManager.PlayOdzywki( audio );

@@ -57,7 +57,7 @@ public class Robotnik : MonoBehaviour {
 			if( Vector3.Distance( transform.position, startPosition ) > 1 )
 			{
 				LookAt2D( startPosition );
-				cc.SimpleMove( transform.forward * walkSpeed / Time.smoothDeltaTime );
+				cc.SimpleMove( transform.forward * walkSpeed * 60 );
 				if( !animation.IsPlaying( Walk ) )
 				{
 					animation.CrossFade( Walk );
@@ -104,7 +104,7 @@ public class Robotnik : MonoBehaviour {
 			if( ( Los.position - transform.position ).magnitude > 1.5f && !attackState )
 			{
 				LookAt2D( Los );
-				cc.SimpleMove( transform.forward * walkSpeed / Time.smoothDeltaTime );
+				cc.SimpleMove( transform.forward * walkSpeed * 60 );
 				if( !animation.IsPlaying( Walk ) )
 				{
 					animation.CrossFade( Walk );

@@ -36,6 +36,7 @@ public class SaveData : ISerializable
     private const string pointsKey = "points";
     private const string pointsOnStarKey = "pointsStart";
     private const string levelReachedKey = "levelReached";
+    private const string levelReachedNameKey = "levelReachedName";
     private const string applesKey = "apples";
     private const string losPosKey = "losPos";
     private const string logicKey = "logic";
@@ -59,6 +60,7 @@ public class SaveData : ISerializable
         this.points = (int)info.GetValue(pointsKey.GetHashCode().ToString(), typeof(int));
         this.pointsOnStart = (int)info.GetValue(pointsOnStarKey.GetHashCode().ToString(), typeof(int));
         this.levelReached = (int)info.GetValue(levelReachedKey.GetHashCode().ToString(), typeof(int));
+        this.levelReachedName = (string)info.GetValue(levelReachedNameKey.GetHashCode().ToString(), typeof(string));
         this.apples = (bool[])info.GetValue(applesKey.GetHashCode().ToString(), typeof(bool[]));
         Vector3 v3; Quaternion q;
         // Position and rotation are stored together as 7 floats: x, y, z, then qx, qy, qz, qw.
@@ -80,6 +82,7 @@ public class SaveData : ISerializable
         info.AddValue(pointsKey.GetHashCode().ToString(), points);
         info.AddValue(pointsOnStarKey.GetHashCode().ToString(), pointsOnStart);
         info.AddValue(levelReachedKey.GetHashCode().ToString(), levelReached);
+        info.AddValue(levelReachedNameKey.GetHashCode().ToString(), levelReachedName);
         info.AddValue(applesKey.GetHashCode().ToString(), apples);
         info.AddValue(losPosKey.GetHashCode().ToString(), TransformToFloats(losPosition,losRotation));
         info.AddValue(logicKey.GetHashCode().ToString(), logicVariables);
@@ -159,7 +162,7 @@ public class SaveSystem : MonoBehaviour
 
 		var num = PlayerPrefs.GetInt ("SaveSlots", 0);
 
-		if (i <= num) {
+		if (i < num) {
 
 			File.Delete (full);
 

@@ -122,8 +122,11 @@ public class ThirdPController : MonoBehaviour {
     {
 
         // Casts 10 units down from 0.2 above the pivot, against layer mask 2048 only; the hit
-        // feeds both the slope check and the hover height.
-        Physics.Raycast(transform.position + new Vector3(0,0.2f,0), new Vector3(0, -1,0), out Flyhit,10,2048);
+        // feeds both the slope check and the hover height. A miss counts as flat ground 10 below.
+        if (!Physics.Raycast(transform.position + new Vector3(0,0.2f,0), new Vector3(0, -1,0), out Flyhit,10,2048)) {
+            Flyhit.normal = Vector3.up;
+            Flyhit.distance = 10;
+        }
 
         if (!bUciekinier && !IsJumping())
         {

@@ -78,11 +78,12 @@ class WaterDmg : MonoBehaviour {
 
     void OnTriggerExit (Collider col)	
     {
-        anim.swimming = false;
-        anim.drawning = false;
-        StopAllCoroutines();
-
         if (col.tag == "Player") {
+            anim.swimming = false;
+            anim.drawning = false;
+            StopAllCoroutines();
+            CancelInvoke("AddDamage");
+            working = false;
             // The 3 s delay lets emitted particles fade before removal.
             Destroy (particle, 3);
             Destroy (drawnParticle[0],3);

@@ -71,7 +71,7 @@ class koparka : MonoBehaviour{
 			if(Vector3.Distance(transform.position,startPosition)> 1f)
 			{
 				LookAt2D(startPosition);
-				cc.SimpleMove(transform.forward*walkSpeed/Time.smoothDeltaTime);
+				cc.SimpleMove(transform.forward*walkSpeed*60);
 			}
 			else
 			{
@@ -124,9 +124,9 @@ class koparka : MonoBehaviour{
 			if((Los.position - transform.position).magnitude>10.3f)
 			{
 				LookAt2D(Los);
-				// SimpleMove expects units per second, so walkSpeed is distance per frame: 0.1 at
-				// 60 fps is about 6 units per second.
-				cc.SimpleMove(transform.forward*walkSpeed/Time.smoothDeltaTime);
+				// SimpleMove expects units per second; walkSpeed is the step per frame at 60 fps:
+				// 0.1 is 6 units per second.
+				cc.SimpleMove(transform.forward*walkSpeed*60);
 			}
 			else if(Time.time - lastAttack > attackPause)
 			{

@@ -105,9 +105,9 @@ public class zuczek : MonoBehaviour
             // period is set by Working before this starts; contact sets it to 0 so the charge ends
             // after one hit.
             period -= Time.smoothDeltaTime;
-            // Dividing by the frame time cancels SimpleMove's own per-second scaling, so the
-            // charge moves about walkSpeed*4 per frame, four times the patrol step.
-            cc.SimpleMove(transform.forward * walkSpeed * 4f / Time.smoothDeltaTime);
+            // walkSpeed is the step per frame at 60 fps, so the charge moves four times the patrol
+            // step.
+            cc.SimpleMove(transform.forward * walkSpeed * 4f * 60);
             yield return null;
             if ((Los.position - transform.position).magnitude < 2f)
             {
@@ -148,7 +148,7 @@ public class zuczek : MonoBehaviour
                     transform.LookAt(currentTarget);
 
 
-                    cc.SimpleMove(transform.forward * walkSpeed / Time.smoothDeltaTime);
+                    cc.SimpleMove(transform.forward * walkSpeed * 60);
 
 
                     if (!ani.IsPlaying(shootAnim.name))
@@ -197,6 +197,8 @@ public class zuczek : MonoBehaviour
                 ani.Stop();
 
                 // Stops this loop and any charge, then goes back to slow polling.
+                attacking = false;
+                period = 0;
                 StopAllCoroutines();
                 StartCoroutine(Check());
             }

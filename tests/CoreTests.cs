@@ -61,6 +61,7 @@ public class CoreTests : GameTest
 			SaveData data = SaveSystem.Load();
 			Assert.Equal("Ala", data.playerName);
 			Assert.Equal(1, data.levelReached);
+			Assert.Equal("Level1", data.levelReachedName);
 		}
 		finally { File.Delete(SaveFile(91)); }
 	}

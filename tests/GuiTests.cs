@@ -314,7 +314,7 @@ public class GuiTests : GameTest
 		Assert.Equal(1, Alpha());
 		Assert.True(Camera.main.GetComponent<CameraFade>().FadeComplete);
 		CameraFade.FadeIn(2);
-		Engine.Seconds(1);
+		for (int i = 0; i < 30; i++) Engine.Tap("x");
 		Assert.InRange(Alpha(), 0.4f, 0.6f);
 		Engine.Seconds(1.1f);
 		Assert.Equal(0, Alpha(), 3);

@@ -253,6 +253,8 @@ public class LevelTests : GameTest
 		Assert.Equal("bag1(Clone)", l2.currentBag.name);
 		Engine.Tap("o"); Engine.Tap("o"); Engine.Tap("o");
 		Assert.Equal("bag3(Clone)", l2.currentBag.name);
+		LevelLogic.LoadState(new[] { "orzechy".GetHashCode(), 5 });
+		Assert.Equal(5, l2.PickedNuts);
 
 		// LevelLogic5 keeps level 1's variables and does nothing with them.
 		Engine.Reset();
@@ -289,19 +291,12 @@ public class LevelTests : GameTest
 			Engine.Set(player.AddComponent<CageHunter>(), "klatki", cages.Select(c => c.transform).ToList());
 			gate = Box("gate", new Vector3(5, 0, 0));
 			gate.AddComponent<Cage>().alreadyCollectedCagesShouldBe = 13;
-			// A sleeping worker far away: Animator checks the active cage once per punchable object.
-			var robotnik = new GameObject("Robotnik");
-			robotnik.transform.position = new Vector3(0, 0, -100);
-			robotnik.AddComponent<CharacterController>();
-			robotnik.AddComponent<AudioSource>();
-			var anim = robotnik.AddComponent<Animation>();
-			foreach (string n in new[] { "Robotnik_Idle", "Robotnik_Walk", "Robotnik_Attack", "Robotnik_Death" }) anim.AddClip(Scenes.Clip(n, 1), n);
-			robotnik.AddComponent<Robotnik>();
 			Transform holder = new GameObject("CutScene#end").transform;
 			end = Scenes.Child(holder, "CutScene").gameObject.AddComponent<CutScene>();
 			end.frames = new[] { Shot(end.transform, "", 0) };
 		}, "Level6");
 		Engine.Frames(2);
+		Assert.Empty(GameLogic.instance.punchAble);
 		Assert.Same(cages[5], GameLogic.instance.klatki[5]);
 		Assert.Equal(new[] { 2, 22, 42, 62, 82, 102, 122, 142 }, CageHunter.instance.distList);
 

@@ -359,10 +359,10 @@ public class MediaTests : GameTest
 		Assert.Contains("radio: radio", Engine.Sounds);
 		Assert.True(radio.audio.isPlaying);
 
-		// Horn, voice and bellow choices leave the last clip out; voices come from the caller's source.
-		for (int i = 0; i < 10; i++) { AudioManager.PlayKlakson(); AudioManager.PlayOdzywki(radio.audio); }
-		Assert.Equal(Enumerable.Repeat("klakson1", 10), GameObject.Find("GameLogic").audio.played);
-		Assert.Equal(Enumerable.Repeat("odzywki1", 10), radio.audio.played.Skip(1));
+		// Horn and voice choices reach every clip, the last too; voices come from the caller's source.
+		for (int i = 0; i < 20; i++) { AudioManager.PlayKlakson(); AudioManager.PlayOdzywki(radio.audio); }
+		Assert.Equal(new[] { "klakson1", "klakson2" }, GameObject.Find("GameLogic").audio.played.Distinct().OrderBy(c => c));
+		Assert.Equal(new[] { "odzywki1", "odzywki2" }, radio.audio.played.Skip(1).Distinct().OrderBy(c => c));
 
 		// Flying plays the looping wing sound on the hero; after landing it fades out and stops.
 		AudioSource wings = p.audio;

@@ -184,6 +184,10 @@ public class PhysicsTests : GameTest
 		slope.transform.rotation = Quaternion.identity;
 		Frames(2);
 		Equal(6, tpc.runSpeed);
+		slope.layer = 0;
+		Tap("space");
+		Seconds(0.1f);
+		True(tpc.IsJumping() && Pos.y > y, "jumps from ground the ray misses");
 	}
 
 	[Fact]
@@ -301,6 +305,12 @@ public class PhysicsTests : GameTest
 		Frame();
 		True(animator.swimming);
 		Equal(3, tpc.realRunSpeed);
+		GameObject stick = Box("stick", V(0, 0, 10), Vector3.one);
+		stick.AddComponent<Rigidbody>().isKinematic = true;
+		Frame();
+		stick.transform.position = V(0, 0, 50);
+		Frame();
+		True(animator.swimming, "another body leaving the water");
 		Seconds(4.1f);
 		Equal(8, he.health);
 		player.transform.position = V(0, 1.5f, 30);
@@ -308,6 +318,11 @@ public class PhysicsTests : GameTest
 		False(animator.swimming);
 		Equal(6, tpc.realRunSpeed);
 		Seconds(4);
+		Equal(8, he.health);
+		player.transform.position = V(0, 0, 10);
+		Seconds(1);
+		player.transform.position = V(20, 0, 10);
+		Seconds(6);
 		Equal(8, he.health);
 	}
 
@@ -450,11 +465,14 @@ public class PhysicsTests : GameTest
 		Equal(9, he.health);
 		Seconds(1);
 		False(cone.collider.enabled);
+		for (int i = 0; i < 300 && !cone.collider.enabled; i++) Frame();
+		True(cone.collider.enabled);
 		Kill(hunter, 3);
 		True(hunter.animation.IsPlaying("dead"));
 		int shots = shot.particleCount;
 		Seconds(4);
 		Equal(shots, shot.particleCount);
+		False(cone.collider.enabled);
 	}
 
 	[Fact]
@@ -493,7 +511,13 @@ public class PhysicsTests : GameTest
 			worker = Foe("robotnik", V(0, 0, 10), Worker);
 			worker.AddComponent<Robotnik>();
 		});
-		Seconds(4.5f);
+		Seconds(0.5f);
+		float z = worker.transform.position.z;
+		Time.timeScale = 0.0001f;
+		Frames(30);
+		Equal(z, worker.transform.position.z, 2);
+		Time.timeScale = 1;
+		Seconds(4);
 		InRange(worker.transform.position.z, 0.99f, 1.5f);
 		Equal(9, he.health);
 		Kill(worker, 1);
@@ -529,7 +553,8 @@ public class PhysicsTests : GameTest
 		False(arrow.activeSelf);
 		True(race.time > 50, "30 s bonus on waking");
 		True(Vector3.Distance(boar.transform.position, Pos) < 1.4f && he.health < 10);
-		Kill(boar, 3);
+		player.transform.position = V(0, 0, -10);
+		for (int i = 0; i < 4; i++) { Frames(2); boar.SendMessage("KillMe"); }
 		True(tears.activeSelf && !boar.GetComponent<CharacterController>().enabled);
 		Seconds(2.1f);
 		True(cs.IsInvoking("Preparation"));
@@ -622,6 +647,7 @@ public class PhysicsTests : GameTest
 		Level(() =>
 		{
 			walls = new GameObject("walls").AddComponent<CollisionCreator>();
+			walls.transform.position = V(0, 0, 1);
 			walls.height = 3;
 			foreach (var v in new[] { V(-5, 0, 3), V(5, 0, 3), V(5, 0, -3), V(-5, 0, -3) })
 				walls.listOfNodes.Add(new CollisionNode(v));
