@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Cutscenes, level logic, cages, the race, the chase, the bonus level and level exits (C1-C7).
+// Cutscenes, level logic, cages, the race, the chase, the bonus level and level exits.
 public class LevelTests : GameTest
 {
 	GameObject player, logic;

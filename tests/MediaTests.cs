@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Clips, sounds, particles and materials as the game's scripts drive them (jobs L2, P1-P4, E1-E6, U4, C6, T2).
+// Clips, sounds, particles and materials as the game's scripts drive them.
 public class MediaTests : GameTest
 {
 	static GameObject Actor(string name, Vector3 at, params string[] clips)

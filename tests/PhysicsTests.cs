@@ -6,7 +6,7 @@ using static UnityEngine.Engine;
 using static Xunit.Assert;
 using ObjType = InteractionObj.ObjType;
 
-// Jobs that run on the plain physics: controller moves, rays, triggers, bodies, pointer, visibility.
+// Scripts that run on the plain physics: controller moves, rays, triggers, bodies, pointer, visibility.
 public class PhysicsTests : GameTest
 {
 	GameObject player;
@@ -79,7 +79,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void P1_WalkSprintDrainsEnergyEmptyLocksRunning()
+	public void WalkSprintDrainsEnergyEmptyLocksRunning()
 	{
 		Level();
 		KeyDown("w");
@@ -104,7 +104,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void P2_JumpTakesOffAndLandsWithDustAndSound()
+	public void JumpTakesOffAndLandsWithDustAndSound()
 	{
 		Level();
 		KeyDown("space");
@@ -116,7 +116,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void P3_FlyHoversAtFlyingHeightAndEndsWithALandingSlide()
+	public void FlyHoversAtFlyingHeightAndEndsWithALandingSlide()
 	{
 		Level();
 		Animator animator = player.GetComponent<Animator>();
@@ -135,7 +135,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void P4_PunchHitsPunchablesInFrontWithinReach()
+	public void PunchHitsPunchablesInFrontWithinReach()
 	{
 		GameObject front = null;
 		Level(() =>
@@ -163,7 +163,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void P5_SteepGroundBlocksJumpingSlowsAndPushesDownhill()
+	public void SteepGroundBlocksJumpingSlowsAndPushesDownhill()
 	{
 		GameObject slope = null;
 		Level(() =>
@@ -191,7 +191,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void P6_CameraFollowsThePlayerUntilInactive()
+	public void CameraFollowsThePlayerUntilInactive()
 	{
 		Level();
 		Hold("w", 1);
@@ -211,7 +211,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void H1_FoodHealsOneTwoOrThreeUpToTen()
+	public void FoodHealsOneTwoOrThreeUpToTen()
 	{
 		GameObject food = null;
 		Level(() => food = Thing("food", V(1.02f, 0.5f, 0), ObjType.EatSmall));
@@ -225,7 +225,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void H2_GlazyStunsObstacleKnocksBackWithCooldownHeavenStoneGoes()
+	public void GlazyStunsObstacleKnocksBackWithCooldownHeavenStoneGoes()
 	{
 		GameObject stone = null;
 		Level(() =>
@@ -258,7 +258,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void H3_TrapHoldsThePlayerUntilJumpIsPressedTenTimes()
+	public void TrapHoldsThePlayerUntilJumpIsPressedTenTimes()
 	{
 		Level(() => Thing("wnyki", V(0, 0.5f, 1.5f), ObjType.Wnyki));
 		Seconds(7);
@@ -273,7 +273,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void H4_CarStunsSuperLosAndKillsAnyOtherPlayer()
+	public void CarStunsSuperLosAndKillsAnyOtherPlayer()
 	{
 		GameObject car = null;
 		Level(() => { car = new GameObject("auto"); car.transform.position = V(3, 0, 0); });
@@ -291,7 +291,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void H5_WaterSlowsHurtsUnderTheSurfaceAndLeavingRestores()
+	public void WaterSlowsHurtsUnderTheSurfaceAndLeavingRestores()
 	{
 		Level(() =>
 		{
@@ -327,7 +327,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void H6_StandingStillStartsPooThenCostsHealth()
+	public void StandingStillStartsPooThenCostsHealth()
 	{
 		GameObject particles = null;
 		Level(() =>
@@ -352,7 +352,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void H7_DeathRespawnsAtTheCheckpointOrStartsTryAgain()
+	public void DeathRespawnsAtTheCheckpointOrStartsTryAgain()
 	{
 		GameObject race = null;
 		Level(() =>
@@ -384,7 +384,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void H8_EventTriggerDropsItsBalesOneByOneAndRemovesThem()
+	public void EventTriggerDropsItsBalesOneByOneAndRemovesThem()
 	{
 		var bales = new GameObject[2];
 		Level(() =>
@@ -414,7 +414,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void E1_ZuczekChargesHurtsOnContactAndDiesAfterThreeHits()
+	public void ZuczekChargesHurtsOnContactAndDiesAfterThreeHits()
 	{
 		GameObject bug = null;
 		Level(() =>
@@ -439,7 +439,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void E2_MysliwyShootsWithAOneSecondDamageConeAndDiesAfterThreeHits()
+	public void MysliwyShootsWithAOneSecondDamageConeAndDiesAfterThreeHits()
 	{
 		GameObject hunter = null, cone = null;
 		ParticleSystem shot = null;
@@ -476,7 +476,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void E3_KoparkaChasesAttacksAndAfterThreeHitsStartsItsCutScene()
+	public void KoparkaChasesAttacksAndAfterThreeHitsStartsItsCutScene()
 	{
 		GameObject digger = null, smoke = null;
 		CutScene cs = null;
@@ -503,7 +503,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void E4_RobotnikComesSwingsAndDiesAfterTwoHits()
+	public void RobotnikComesSwingsAndDiesAfterTwoHits()
 	{
 		GameObject worker = null;
 		Level(() =>
@@ -529,7 +529,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void E5_DzikSleepsWakesWithTimeBonusAttacksAndCriesWhenBeaten()
+	public void DzikSleepsWakesWithTimeBonusAttacksAndCriesWhenBeaten()
 	{
 		GameObject boar = null, arrow = null, tears = null;
 		CutScene cs = null;
@@ -561,7 +561,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void E6_BandziorAndPijakThrowAtThePlayerPijakDiesAfterTwoHits()
+	public void BandziorAndPijakThrowAtThePlayerPijakDiesAfterTwoHits()
 	{
 		GameObject drunk = null;
 		Level(() =>
@@ -605,7 +605,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void M10_MenuObjectsAnswerThePointerPageLinkOpensAndQuits()
+	public void MenuObjectsAnswerThePointerPageLinkOpensAndQuits()
 	{
 		Build(() =>
 		{
@@ -640,7 +640,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void T1_CollisionCreatorMakesAWallColliderPerMaterialRemoveNodeShiftsIds()
+	public void CollisionCreatorMakesAWallColliderPerMaterialRemoveNodeShiftsIds()
 	{
 		CollisionCreator walls = null;
 		var ice = new PhysicMaterial("lod");
@@ -676,7 +676,7 @@ public class PhysicsTests : GameTest
 	}
 
 	[Fact]
-	public void T2_AutoDestroyTimesOnAndOffScreenAutomovePullsTowardThePlayer()
+	public void AutoDestroyTimesOnAndOffScreenAutomovePullsTowardThePlayer()
 	{
 		GameObject seen = null, hidden = null, apple = null;
 		Level(() =>
