@@ -183,8 +183,6 @@ public class CollisionCreator: MonoBehaviour {
 			int node1 = branch.startID;
 			int node2 = branch.stopID;
 			
-			Vector3 node1Pos = listOfNodes[node1].position;
-			Vector3 node2Pos = listOfNodes[node2].position;
 			newTriangles.Add(node1 * 2);
 			newTriangles.Add(node1 * 2 + 1);
 			newTriangles.Add(node2 * 2);
@@ -224,8 +222,6 @@ public class CollisionCreator: MonoBehaviour {
 	private void DrawLine (Vector3 p1, Vector3 p2) {
 		Gizmos.DrawLine(p1, p2);
 		Vector3 mid = Vector3.Lerp(p1, p2, 0.5f);
-		Vector3 forward = p2 - p1;
-		forward.Normalize();
 		// The 0.3 tick at the midpoint points right of start-to-stop and marks direction. For a
 		// vertical branch the cross product is zero and no tick shows.
 		Vector3 right = Vector3.Cross(Vector3.up, Vector3.Normalize(p2 - p1));

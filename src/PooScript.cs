@@ -58,7 +58,7 @@ public class PooScript : MonoBehaviour
 						
 							once = true;
 							health.ModiffyHealthKupka(-1);
-							(player.gameObject.GetComponent<AudioSource>()).PlayOneShot(kupka);
+							player.gameObject.GetComponent<AudioSource>().PlayOneShot(kupka);
 							stoped = 4;
 					}
 				}

@@ -62,11 +62,8 @@ public class SaveData : ISerializable
         this.levelReached = (int)info.GetValue(levelReachedKey.GetHashCode().ToString(), typeof(int));
         this.levelReachedName = (string)info.GetValue(levelReachedNameKey.GetHashCode().ToString(), typeof(string));
         this.apples = (bool[])info.GetValue(applesKey.GetHashCode().ToString(), typeof(bool[]));
-        Vector3 v3; Quaternion q;
         // Position and rotation are stored together as 7 floats: x, y, z, then qx, qy, qz, qw.
-        FloatsToTransform((float[])info.GetValue(losPosKey.GetHashCode().ToString(), typeof(float[])),out v3,out q);
-        losPosition = v3;
-        losRotation = q;
+        FloatsToTransform((float[])info.GetValue(losPosKey.GetHashCode().ToString(), typeof(float[])),out losPosition,out losRotation);
         this.logicVariables = (int[])info.GetValue(logicKey.GetHashCode().ToString(), typeof(int[]));
         this.drogowskaz = (int)info.GetValue(currentDrogowskazKey.GetHashCode().ToString(), typeof(int));
 
@@ -130,7 +127,7 @@ public class SaveSystem : MonoBehaviour
         try
         {
             // The slot comes from setSlot, which the menu sets before a new game or a load.
-            string full = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + path + filename + PlayerPrefs.GetInt("setSlot",4) + extension; ;
+            string full = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + path + filename + PlayerPrefs.GetInt("setSlot",4) + extension;
 
             // CreateDirectory does nothing when the folder already exists.
             Directory.CreateDirectory(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + path);

@@ -47,7 +47,7 @@ class koparka : MonoBehaviour{
 	{
 		while(true)
 		{
-			if(((Los.position - transform.position)).magnitude<activationRadius)
+			if((Los.position - transform.position).magnitude<activationRadius)
 			{
 				StartCoroutine(Working());
 				break;
@@ -97,9 +97,8 @@ class koparka : MonoBehaviour{
 
 	void LookAt2D(Vector3 t)
 	{
-		Vector3 p = t;
-		p.y = transform.position.y;
-		Quaternion r= Quaternion.LookRotation(p - transform.position);
+		t.y = transform.position.y;
+		Quaternion r= Quaternion.LookRotation(t - transform.position);
 		transform.rotation = Quaternion.Slerp(transform.rotation,r,Time.deltaTime);
 	}
 	

@@ -9,7 +9,7 @@ public class onParticleHit : MonoBehaviour {
 		// M_Excavator needs 11 hits, the count exceeding 10, for 5 points.
 		if(name!="M_Excavator")
 		{
-        GameObject particle = (GameObject)Instantiate (PrefabsManager.instance.appleTakeParticle, transform.position + new Vector3(0,1.8f,0), Quaternion.identity); 
+        Instantiate (PrefabsManager.instance.appleTakeParticle, transform.position + new Vector3(0,1.8f,0), Quaternion.identity); 
         GameLogic.player.GetComponent<guiBonusLevel>().points+=2;
         Destroy(gameObject);
 		}
@@ -20,7 +20,7 @@ public class onParticleHit : MonoBehaviour {
 			if(trafienia>10)
 			{
 				
-		        GameObject particle = (GameObject)Instantiate (PrefabsManager.instance.appleTakeParticle, transform.position + new Vector3(0,1.8f,0), Quaternion.identity); 
+		        Instantiate (PrefabsManager.instance.appleTakeParticle, transform.position + new Vector3(0,1.8f,0), Quaternion.identity); 
 		        GameLogic.player.GetComponent<guiBonusLevel>().points+=5;
 		        Destroy(gameObject);
 			}
