@@ -16,11 +16,11 @@ public class CameraFade : MonoBehaviour
     /// <summary>
     /// Only the last CameraFade to wake is reachable from the static helpers.
     /// </summary>
-    private static CameraFade cf;
+    private static CameraFade instance;
     
 	void Awake()
     {
-    	cf = this;
+    	instance = this;
         m_FadeTexture = new Texture2D(1, 1);
         m_BackgroundStyle.normal.background = m_FadeTexture;
         SetScreenOverlayColor(m_CurrentScreenOverlayColor);
@@ -92,13 +92,13 @@ public class CameraFade : MonoBehaviour
     
     public static void FadeOut(float time)
     {
-    	cf.SetScreenOverlayColor(new Color(0,0,0,0));
-    	cf.StartFade(new Color(0,0,0,1), time);
+    	instance.SetScreenOverlayColor(new Color(0,0,0,0));
+    	instance.StartFade(new Color(0,0,0,1), time);
     }
     
     public static void FadeIn(float time)
     {
-    	cf.SetScreenOverlayColor(new Color(0,0,0,1));
-    	cf.StartFade(new Color(0,0,0,0), time);
+    	instance.SetScreenOverlayColor(new Color(0,0,0,1));
+    	instance.StartFade(new Color(0,0,0,0), time);
     }
 }

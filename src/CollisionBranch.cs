@@ -23,8 +23,8 @@ public class CollisionBranch {
     /// <summary>
     /// physicMaterial stays unset here.
     /// </summary>
-    public CollisionBranch (int p1, int p2) {
-        startID = p1;
-        stopID = p2;
+    public CollisionBranch (int start, int stop) {
+        startID = start;
+        stopID = stop;
     }
 }

@@ -9,7 +9,7 @@ public class Fastener : MonoBehaviour {
 	
 	public GameObject[] kierunki;
 	public bool[] kierunekCheck;
-	int i = 0;
+	int currentKierunek = 0;
 	public float time;
 	public GUIStyle style;
 	float ratio;
@@ -54,7 +54,7 @@ public class Fastener : MonoBehaviour {
 			style.fontSize  = 40;
 			GUI.DrawTexture(new Rect(1384, -2.7999954f, 540, 150), tlo);
 			GUI.DrawTexture(new Rect(-46.40001f, -2.7999954f, 500, 110), tlo);
-			GUI.Label(new Rect(1470.4f, -24.400002f, 400, 200), time.ToString("f1") + TextManager.GetText("SECONDS") + " " + "\n" + i  + "/" + kierunki.Length + TextManager.GetText("CHECKPOINTS"), style);
+			GUI.Label(new Rect(1470.4f, -24.400002f, 400, 200), time.ToString("f1") + TextManager.GetText("SECONDS") + " " + "\n" + currentKierunek  + "/" + kierunki.Length + TextManager.GetText("CHECKPOINTS"), style);
 			style.fontSize  = 50;
 			
 			style.alignment = TextAnchor.MiddleRight;
@@ -117,37 +117,37 @@ public class Fastener : MonoBehaviour {
 
 		// Passing within 55 units advances to the next checkpoint and resets the timer. The value
 		// depends on the level and on which checkpoint was reached, 45 s by default. On the last
-		// checkpoint i stays put, and each tick within range resets the timer again.
-		if(Vector3.Distance(gameObject.transform.position, kierunki[i].transform.position) < 55 && i <= kierunki.Length-1){
+		// checkpoint the index stays put, and each tick within range resets the timer again.
+		if(Vector3.Distance(gameObject.transform.position, kierunki[currentKierunek].transform.position) < 55 && currentKierunek <= kierunki.Length-1){
 			
-			if(kierunki[i].name == "kierunek#19" && Application.loadedLevelName == "Level2"){
-				if (i != kierunki.Length-1)
-					i++;
+			if(kierunki[currentKierunek].name == "kierunek#19" && Application.loadedLevelName == "Level2"){
+				if (currentKierunek != kierunki.Length-1)
+					currentKierunek++;
 				time = 100;
 			}	
-			else if(kierunki[i].name == "kierunek#20" && Application.loadedLevelName == "Level2") {
-				if (i != kierunki.Length-1)
-					i++;
+			else if(kierunki[currentKierunek].name == "kierunek#20" && Application.loadedLevelName == "Level2") {
+				if (currentKierunek != kierunki.Length-1)
+					currentKierunek++;
 				time = 240;
 			}
-			else if(kierunki[i].name == "kierunek#24" && Application.loadedLevelName == "Level3"){
-				if (i != kierunki.Length-1)
-					i++;
+			else if(kierunki[currentKierunek].name == "kierunek#24" && Application.loadedLevelName == "Level3"){
+				if (currentKierunek != kierunki.Length-1)
+					currentKierunek++;
 				time = 120;
 			}
 			else if(Application.loadedLevelName == "Level6"){
-				if (i != kierunki.Length-1)
-					i++;
+				if (currentKierunek != kierunki.Length-1)
+					currentKierunek++;
 				time = 80;
 			}
-			else if(kierunki[i].name == "kierunek#56" && Application.loadedLevelName == "Level5"){
-				if (i != kierunki.Length-1)
-					i++;
+			else if(kierunki[currentKierunek].name == "kierunek#56" && Application.loadedLevelName == "Level5"){
+				if (currentKierunek != kierunki.Length-1)
+					currentKierunek++;
 				time = 140;
 			}
 			else {
-				if (i != kierunki.Length-1)
-					i++;
+				if (currentKierunek != kierunki.Length-1)
+					currentKierunek++;
 				time = 45;
 			}
 		}
@@ -194,7 +194,7 @@ public class Fastener : MonoBehaviour {
 	}
 
 	public int getCheckpoint() {
-		return i;
+		return currentKierunek;
 	}
 
 	public void CheckKierunek() {
@@ -213,15 +213,15 @@ public class Fastener : MonoBehaviour {
 		} else {
 
 			Vector3 pozKierunek = kierunki[visitedKierunek - 1].transform.GetChild(0).transform.position;
-			Vector3 pozGatunek = kierunki[visitedKierunek - 1].transform.position;
+			Vector3 pozRespawn = kierunki[visitedKierunek - 1].transform.position;
 			
 			// Respawns at the checkpoint's first child in x and z, but at the checkpoint's own
 			// height.
-			pozGatunek = new Vector3(pozKierunek.x, pozGatunek.y, pozKierunek.z);
-			Debug.Log(pozGatunek + " " + pozKierunek);
+			pozRespawn = new Vector3(pozKierunek.x, pozRespawn.y, pozKierunek.z);
+			Debug.Log(pozRespawn + " " + pozKierunek);
 			
 			
-			return pozGatunek;
+			return pozRespawn;
 		}
 
 	}

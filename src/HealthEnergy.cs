@@ -33,7 +33,7 @@ public class HealthEnergy : MonoBehaviour {
         GameLogic.player = gameObject;
         // Seeding with the starting energy keeps the first Update from reading a drop and pausing
         // regeneration.
-        tempENE = energy;
+        lastEnergy = energy;
     }
 
     void Start()
@@ -57,12 +57,12 @@ public class HealthEnergy : MonoBehaviour {
 
         // True only when energy fell since the previous frame; AddEnergy skips its tick on such a
         // frame.
-        if (energy < tempENE)
+        if (energy < lastEnergy)
             deplating = true;
         else
             deplating = false;
 
-        tempENE = energy;
+        lastEnergy = energy;
     }
 
     IEnumerator AddEnergy()
@@ -110,7 +110,7 @@ public class HealthEnergy : MonoBehaviour {
                 if (Application.loadedLevelName != "Bonus")
                     animator.Smierc();
                 else
-                    GameLogic.instance.ReSpawnPlayer(); ;
+                    GameLogic.instance.ReSpawnPlayer();
             }
         }
     }
@@ -325,7 +325,7 @@ public class HealthEnergy : MonoBehaviour {
     private IEnumerator StopLos()
     {
         // The player must press jump 10 times to escape. The counter is shown after each press.
-        int k = (10);
+        int k = 10;
         animator.SidlaStart();
         UI.instance.Showtext(TextManager.GetText("WNYKI") + " " + k + " " + TextManager.GetText("WNYKI_END"), AvatarM.Mucha);
         controller.SetControl(false);
@@ -399,7 +399,7 @@ public class HealthEnergy : MonoBehaviour {
         controller.SetControl(true);
     }
 
-    float tempENE = 0;
+    float lastEnergy = 0;
     IEnumerator Belki()
     {
         lastHit = Time.time;

@@ -26,7 +26,7 @@ public class LevelLogic2 : LevelLogic
 	public GameObject currentBag;
 	
 	
-	int i = 1;
+	int nextBag = 1;
 	protected override void MakeThings(int hash, int value)
 	{
 		if ("worek".GetHashCode() == hash)
@@ -65,9 +65,9 @@ public class LevelLogic2 : LevelLogic
 	private void Update()
 	{
 		// Pressing O steps through bags 1 to 3 regardless of nuts.
-		if (Input.GetKeyDown(KeyCode.O) && i < 4)
+		if (Input.GetKeyDown(KeyCode.O) && nextBag < 4)
 		{
-			WorekNaRamie(i++);
+			WorekNaRamie(nextBag++);
 		}
 	}
 	

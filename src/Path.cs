@@ -51,14 +51,14 @@ public class Path : MonoBehaviour {
 				Gizmos.DrawWireSphere(path[i].position, 0.15f);
 			}
 		}
-		IEnumerable<Vector3> noway = Interpolate.NewCatmullRom(path, smooth, loop);
+		IEnumerable<Vector3> points = Interpolate.NewCatmullRom(path, smooth, loop);
 		Vector3 first = path[0].position;
 		Vector3 start = first;
-		int localForSecTemp=0;
+		int segments=0;
 		Vector3 perpendicular;
-		foreach (Vector3 end in noway) {
+		foreach (Vector3 end in points) {
 			Gizmos.DrawLine(start, end);
-				localForSecTemp++;
+				segments++;
 				if(LosUcieka){
 					//START
 					
@@ -76,7 +76,7 @@ public class Path : MonoBehaviour {
 				}
 			start = end;
 			// A looping spline returns to its first point; this stops drawing after one lap.
-			if(loop && Vector3.Distance(first, end) < 0.0001f && localForSecTemp > 1){
+			if(loop && Vector3.Distance(first, end) < 0.0001f && segments > 1){
 				break;
 			}
 		}

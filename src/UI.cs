@@ -88,7 +88,7 @@ internal class UI : MonoBehaviour
 		
 		// Horn size is authored for a 1920 px wide screen and scaled linearly, e.g. 256x148
 		// becomes 128x74 at 960 px.
-		Vector2 size = healthenergySize * (float)(Screen.width) / 1920.0f;
+		Vector2 size = healthenergySize * Screen.width / 1920.0f;
 		Vector2 healthPos = new Vector2(100, faceSize * 0.05f);
 		Vector2 energyPos = new Vector2(-100, faceSize * 0.05f);
 		
@@ -270,7 +270,7 @@ internal class UI : MonoBehaviour
 			
 			GUIfontStyle.font = font;
 			Vector2 pos = new Vector2(Screen.width/2*1.8f, Screen.height/2*1.8f);
-			float ls_ma = GameLogic.instance.ArrowAngle();
+			float arrowAngle = GameLogic.instance.ArrowAngle();
 			float size = 50;
 			
 			if (Application.loadedLevelName != "Bonus" && Application.loadedLevelName != "Bonus_menu")
@@ -281,16 +281,16 @@ internal class UI : MonoBehaviour
 			if (Application.loadedLevelName != "Bonus" && Application.loadedLevelName != "Bonus_menu")
 			{
 				HE=GameLogic.player.GetComponent<HealthEnergy>();
-				int ff=0;
+				int face=0;
 				// Face image index: 10 gives 4, 7-9 gives 3, 5-6 gives 2, 3-4 gives 1, below 3
 				// gives 0.
-				if (HE.health==10) ff=4;
-				else if (HE.health>=7) ff=3;
-				else if (HE.health>=5) ff=2;
-				else if (HE.health>=3) ff=1;
-				else ff=0;
+				if (HE.health==10) face=4;
+				else if (HE.health>=7) face=3;
+				else if (HE.health>=5) face=2;
+				else if (HE.health>=3) face=1;
+				else face=0;
 
-				GUI.DrawTexture(mooseFace, healthImages[ff]);
+				GUI.DrawTexture(mooseFace, healthImages[face]);
 				
 				GUI.DrawTexture(healthRighHorn, healthFull);
 				// The right horn is filled from energy and the left from health, despite the rect
@@ -310,12 +310,12 @@ internal class UI : MonoBehaviour
 				
 				
 				// The face index is computed here but no face is drawn on bonus levels.
-				int ff=0;
-				if (HE.health==10) ff=4;
-				else if (HE.health>=7) ff=3;
-				else if (HE.health>=5) ff=2;
-				else if (HE.health>=3) ff=1;
-				else ff=0;
+				int face=0;
+				if (HE.health==10) face=4;
+				else if (HE.health>=7) face=3;
+				else if (HE.health>=5) face=2;
+				else if (HE.health>=3) face=1;
+				else face=0;
 				
 				GUI.DrawTexture(healthRighHorn, healthFull);
 				// If energy and health are integers, (10 - x)/10 is integer division and the empty
@@ -336,11 +336,11 @@ internal class UI : MonoBehaviour
 			}
 			
 			// An angle of -360 or below hides the arrow.
-			if(ls_ma>-360)
+			if(arrowAngle>-360)
 			{
 				// The rotation stays in the GUI matrix for the rest of this pass, so nothing may
 				// be drawn after the arrow.
-				GUIUtility.RotateAroundPivot((ls_ma)%360+startarrowRotation, pos);
+				GUIUtility.RotateAroundPivot(arrowAngle%360+startarrowRotation, pos);
 				
 				if (Application.loadedLevelName != "Bonus" && Application.loadedLevelName != "Bonus_menu")
 				{

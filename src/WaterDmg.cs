@@ -2,7 +2,7 @@ using UnityEngine;
 
 class WaterDmg : MonoBehaviour {
 	
-    ThirdPController cc;
+    ThirdPController controller;
     CharacterController ccontr;
     public bool waterEffects;
     GameObject particle;
@@ -14,7 +14,7 @@ class WaterDmg : MonoBehaviour {
     public GameObject[] drawnParticle = new GameObject[2];
 	
     void Start() {
-        cc = GameLogic.player.GetComponent<ThirdPController> ();
+        controller = GameLogic.player.GetComponent<ThirdPController> ();
         // The prefab's emitter is switched off at start.
         PrefabsManager.instance.waterSplash.particleEmitter.emit = false;
         ccontr = GameLogic.player.GetComponent<CharacterController>();
@@ -28,7 +28,7 @@ class WaterDmg : MonoBehaviour {
         // Above 1 unit/s the splash follows the player horizontally at the water's height.
         if (waterEffects && ccontr.velocity.magnitude > 1) {
             particle.particleEmitter.emit = true;
-            particle.transform.position = new Vector3 (cc.transform.position.x, transform.position.y, cc.transform.position.z);
+            particle.transform.position = new Vector3 (controller.transform.position.x, transform.position.y, controller.transform.position.z);
         }
         else if (particle) {
             particle.particleEmitter.emit = false;
@@ -37,8 +37,8 @@ class WaterDmg : MonoBehaviour {
 		
         if (waterEffects) {
             if (anim.drawning) {
-                drawnParticle [0].transform.position = cc.leftHand.position;
-                drawnParticle [1].transform.position = cc.rightHand.position;
+                drawnParticle [0].transform.position = controller.leftHand.position;
+                drawnParticle [1].transform.position = controller.rightHand.position;
             } else if (drawnParticle[0]) {
                 drawnParticle [0].particleEmitter.emit = false;
                 drawnParticle [1].particleEmitter.emit = false;
@@ -65,8 +65,8 @@ class WaterDmg : MonoBehaviour {
             particle.particleEmitter.emit = true;
             // Slows through the real speeds, which ThirdPController copies back when restoring
             // speed on flat ground; exit adds the same amount, so enter and exit must pair.
-            cc.realRunSpeed -= SlowValue;
-            cc.realWalkSpeed -= SlowValue;
+            controller.realRunSpeed -= SlowValue;
+            controller.realWalkSpeed -= SlowValue;
             // working keeps re-entry from starting a second damage loop.
             if (!working)
             {
@@ -93,8 +93,8 @@ class WaterDmg : MonoBehaviour {
             drawnParticle [0].particleEmitter.emit = false;
             drawnParticle [1].particleEmitter.emit = false;
             particle.particleEmitter.emit = false;
-            cc.realRunSpeed = cc.realRunSpeed + SlowValue;
-            cc.realWalkSpeed = cc.realWalkSpeed + SlowValue;
+            controller.realRunSpeed = controller.realRunSpeed + SlowValue;
+            controller.realWalkSpeed = controller.realWalkSpeed + SlowValue;
         }
     }
 
